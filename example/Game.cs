@@ -36,8 +36,8 @@ public static class Game
         if (words.Length == 2 && words[0] == "click")
         {
             var flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly;
-            var behaviour = Engine.Behaviours().First(b => b.GetType().GetMethod(words[1], flags) != null);
-            behaviour.GetType().GetMethod(words[1], flags).Invoke(behaviour, null);
+            var button = Engine.Behaviours().Select(b => (behaviour: b, method: b.GetType().GetMethod(words[1], flags))).First(b => b.method != null);
+            button.method.Invoke(button.behaviour, null);
         }
         else if (words.Length == 3 && words[0] == "select")
             GameObject.Find(words[1]).GetComponent<TMP_Dropdown>().value = int.Parse(words[2]);
@@ -61,7 +61,7 @@ public static class Game
     // and alpha; the sprites that show, counted by name.
     public static string Status()
     {
-        var texts = Object.FindObjectsOfType<TMP_Text>().Select(t => $"{t.name}=\"{t.text.Replace("\n", "\\n")}\"" + (Hex(t.color) == "FFFFFF" ? "" : "#" + Hex(t.color)));
+        var texts = Object.FindObjectsOfType<TMP_Text>().Select(t => $"{t.name}=\"{t.text.Replace("\n", "\\n")}\"" + Colour(t.color));
         var images = Object.FindObjectsOfType<Image>().Select(i => string.Format(CultureInfo.InvariantCulture, "{0} fill {1:0.00} alpha {2:0.00}", i.name, i.fillAmount, i.color.a));
         var sprites = Object.FindObjectsOfType<SpriteRenderer>().Where(s => s.enabled && s.color.a > 0 && Scale(s.transform) > 0)
             .GroupBy(s => s.name).Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key);
@@ -69,7 +69,12 @@ public static class Game
             string.Join(" ", texts), string.Join(", ", images), string.Join(", ", sprites));
     }
 
-    static string Hex(Color c) => string.Concat(new[] { c.r, c.g, c.b }.Select(v => ((int)Math.Round(Math.Clamp(v, 0, 1) * 255)).ToString("X2")));
+    // "#RRGGBB", or nothing for white.
+    static string Colour(Color c)
+    {
+        var hex = string.Concat(new[] { c.r, c.g, c.b }.Select(v => ((int)Math.Round(Math.Clamp(v, 0, 1) * 255)).ToString("X2")));
+        return hex == "FFFFFF" ? "" : "#" + hex;
+    }
 
     static float Scale(Transform t) => t == null ? 1 : t.localScale.x * Scale(t.parent);
 }
