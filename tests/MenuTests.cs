@@ -64,7 +64,7 @@ public class MenuTests
         Assert.Equal(new[] { "0", "0", "120", "0", "0" }, Enumerable.Range(1, 5).Select(i => Play.Text("Hi-Score" + i)));
 
         Play.Load("2_OrangeBear", "High3=120");
-        Assert.True(Play.Until(() => Play.Run("Space") != null && Play.Text("Score") != "0", 20));
+        Assert.True(Play.Until(() => Play.Text("Score") != "0", 20, "Space"));
         var best = Play.Text("Score");
         Play.Run("click MainMenu");
         Assert.Equal("0_MainMenu", Play.Scene);

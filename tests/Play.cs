@@ -32,14 +32,15 @@ static class Play
         return Game.Status();
     }
 
-    // Runs frames until the condition holds, for at most that many seconds of frames.
-    public static bool Until(Func<bool> condition, float seconds)
+    // Runs frames until the condition holds, for at most that many seconds of frames, each frame
+    // with that input line.
+    public static bool Until(Func<bool> condition, float seconds, string line = "1")
     {
         for (int i = 0; i < seconds * 60; i++)
         {
             if (condition())
                 return true;
-            Game.Run("1");
+            Game.Run(line);
         }
         return condition();
     }

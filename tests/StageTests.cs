@@ -33,8 +33,8 @@ public class StageTests
         Assert.True(Play.Until(() => Play.Find("Health").GetComponent<Image>().color.a == 1, 5));
 
         boss.HP = 1;
-        Assert.True(Play.Until(() => Play.Run("Vertical=-1") != null && Math.Abs(Ship.transform.position.y - boss.transform.position.y) < 0.5f, 3));
-        Assert.True(Play.Until(() => Play.Run("Space") != null && boss.isDead, 3));
+        Assert.True(Play.Until(() => Math.Abs(Ship.transform.position.y - boss.transform.position.y) < 0.5f, 3, "Vertical=-1"));
+        Assert.True(Play.Until(() => boss.isDead, 3, "Space"));
         var chrono = Play.Text("Chrono");
         Assert.True(Play.Until(() => Alpha("Sucess") > 0.95f, 3));
         Assert.Equal(chrono, Play.Text("Chrono"));
