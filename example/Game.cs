@@ -58,15 +58,23 @@ public static class Game
     }
 
     // Frame, scene, time scale; the texts (with their colour where not white); the images' fill
-    // and alpha; the sprites that show, counted by name.
+    // and alpha; each sprite that shows, as its art, where it stands and its turn where not 0.
     public static string Status()
     {
         var texts = Object.FindObjectsOfType<TMP_Text>().Select(t => $"{t.name}=\"{t.text.Replace("\n", "\\n")}\"" + Colour(t.color));
         var images = Object.FindObjectsOfType<Image>().Select(i => string.Format(CultureInfo.InvariantCulture, "{0} fill {1:0.00} alpha {2:0.00}", i.name, i.fillAmount, i.color.a));
         var sprites = Object.FindObjectsOfType<SpriteRenderer>().Where(s => s.enabled && s.color.a > 0 && Scale(s.transform) > 0)
-            .GroupBy(s => s.name).Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key);
+            .Select(Place);
         return string.Join(" | ", $"frame {Engine.frame}", SceneManager.GetActiveScene().name, "time " + Time.timeScale.ToString(CultureInfo.InvariantCulture),
             string.Join(" ", texts), string.Join(", ", images), string.Join(", ", sprites));
+    }
+
+    // "art (x, y)", then the turn in whole degrees where it is not 0.
+    static string Place(SpriteRenderer s)
+    {
+        var p = s.transform.position;
+        int turn = (int)Math.Round(s.transform.rotation.eulerAngles.z) % 360;
+        return string.Format(CultureInfo.InvariantCulture, "{0} ({1:0.00}, {2:0.00})", s.sprite.name, p.x, p.y) + (turn == 0 ? "" : " " + turn);
     }
 
     // "#RRGGBB", or nothing for white.

@@ -114,7 +114,9 @@ namespace UnityEngine.UI
 {
     public sealed class Image : Component
     {
-        public float fillAmount = 1;
+        // Kept within 0..1, as the engine does.
+        public float fillAmount { get => fill; set => fill = Math.Clamp(value, 0, 1); }
+        float fill = 1;
         public Color color = new Color(1, 1, 1);
     }
 }
