@@ -44,7 +44,10 @@ public class Boss : MonoBehaviour
 
     public void TakeDamage(int damage)
     {
-        // Each hit scores 50; a hit leaving HP at or below zero also plays the sound and adds 500.
+        // A dead boss takes no more hits. Each hit scores 50; the hit that leaves HP at or below zero
+        // also plays the sound and adds 500.
+        if (isDead)
+            return;
         HP -= damage;
         FindObjectOfType<UIManager>().AddScore(50);
         if (HP <= 0)

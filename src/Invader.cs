@@ -16,13 +16,17 @@ public class Invader : MonoBehaviour
         }
     }
 
-    public void Start()
+    // In Awake, not Start: a shot can meet an invader in the frame it comes in, before its Start.
+    public void Awake()
     {
         audioSource = gameObject.GetComponent<AudioSource>();
     }
 
     public void TakeDamage(int damage)
     {
+        // A dead invader takes no more hits, so killed fires once.
+        if (isDead)
+            return;
         HP -= damage;
         // Damage of 100 comes from the KillInvader trigger and scores nothing; other hits score
         // 10, plus 30 on the kill.

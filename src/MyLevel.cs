@@ -132,8 +132,11 @@ public class MyLevel : MonoBehaviour
                             _player.canMove = true;
                         }
                     }
-                    _player.canShoot = true;
-                    _player.canMove = true;
+                    else
+                    {
+                        _player.canShoot = true;
+                        _player.canMove = true;
+                    }
                 }
             }
             else

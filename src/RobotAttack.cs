@@ -14,6 +14,8 @@ public class RobotAttack : MonoBehaviour
     public float angularVelocity;
     Coroutine boulonRoutine;
     Coroutine laserRoutine;
+    GameObject rightEye;
+    GameObject leftEye;
     /// <summary>
     /// Does a scene search on every read, and Update reads it every frame.
     /// </summary>
@@ -42,7 +44,8 @@ public class RobotAttack : MonoBehaviour
     }
 
     /// <summary>
-    /// Safe to call every frame: once the handles are nulled, repeated calls do nothing.
+    /// Safe to call every frame: once the handles are nulled, repeated calls do nothing. The eye
+    /// beams of a stopped laser routine go with it.
     /// </summary>
     public void End()
     {
@@ -54,6 +57,10 @@ public class RobotAttack : MonoBehaviour
 
         boulonRoutine = null;
         laserRoutine = null;
+        if (rightEye != null)
+            Destroy(rightEye);
+        if (leftEye != null)
+            Destroy(leftEye);
     }
     // Update is called once per frame
     public void Update()
@@ -74,7 +81,6 @@ public class RobotAttack : MonoBehaviour
             // Roll of -1, 0 or 1: left eye, right eye, or both at once. Both eyes together last
             // 2.5 s instead of 5.
             int eyePos = Random.Range(-1, 2);
-            GameObject rightEye;
             if (eyePos == 0)
             {
                 Vector3 father = new Vector3(-0.45f, 11.36f, 0);
@@ -99,7 +105,7 @@ public class RobotAttack : MonoBehaviour
                 rightEye = Instantiate(eyes[0], father, Quaternion.identity);
                 rightEye.GetComponent<Rigidbody2D>().angularVelocity = angularVelocity;
                 Vector3 mother = new Vector3(0.45f, 11.36f, 0);
-                GameObject leftEye = Instantiate(eyes[1], mother, Quaternion.identity);
+                leftEye = Instantiate(eyes[1], mother, Quaternion.identity);
                 leftEye.GetComponent<Rigidbody2D>().angularVelocity = -angularVelocity;
                 yield return new WaitForSeconds(2.5f);
                 Destroy(rightEye);

@@ -20,6 +20,7 @@ public class SquidAttack : MonoBehaviour
 
     private Coroutine ink_routine;
     private Coroutine tentacle_routine;
+    private GameObject Tentacle;
 
     /// <summary>
     /// Looked up by name on every read, so an object named "Player" with a Player component must
@@ -53,10 +54,12 @@ public class SquidAttack : MonoBehaviour
     // Update is called once per frame
     public void Update() {
         // Runs every frame once HP hits zero, so StopCoroutine is called repeatedly on loops that
-        // have already stopped.
+        // have already stopped. The tentacle of a stopped swing goes with it.
         if (playerHP <= 0 || bossHP <= 0) {
             StopCoroutine(ink_routine);
             StopCoroutine(tentacle_routine);
+            if (Tentacle != null)
+                Destroy(Tentacle);
         }
     }
 
@@ -170,7 +173,7 @@ public class SquidAttack : MonoBehaviour
             // Tentacule gauche
             if (n == 1) {
                 Vector3 position_offset_left = transform.position + new Vector3(-4f,0f,0f);
-                GameObject Tentacle = Instantiate(left_tentacle, position_offset_left, Quaternion.Euler(0,0,-90));
+                Tentacle = Instantiate(left_tentacle, position_offset_left, Quaternion.Euler(0,0,-90));
                 // Spins at v1 for 0.6 s, then switches to v2 for 1.5 s, then the tentacle is
                 // destroyed; one strike lasts 2.6 s including the pause.
                 Tentacle.GetComponent<Rigidbody2D>().angularVelocity = v1;
@@ -183,7 +186,7 @@ public class SquidAttack : MonoBehaviour
 
             if (n == 2) {
                 Vector3 position_offset_right = transform.position + new Vector3(4f,0f,0f);
-                GameObject Tentacle = Instantiate(right_tentacle, position_offset_right, Quaternion.Euler(0,0,90));
+                Tentacle = Instantiate(right_tentacle, position_offset_right, Quaternion.Euler(0,0,90));
                 // Mirror of the left strike: the negated speeds turn the other way.
                 Tentacle.GetComponent<Rigidbody2D>().angularVelocity = -v1;
                 yield return new WaitForSeconds(0.6f);

@@ -60,6 +60,11 @@ public class BossTests
         float angle = tentacle.rotation.eulerAngles.z;
         Play.Run("30");
         Assert.NotEqual(angle, tentacle.rotation.eulerAngles.z);
+
+        // At 0 HP the swing stops, and its tentacle goes.
+        Ship.HP = 0;
+        Play.Run("1");
+        Assert.Equal(0, Play.Count("Tentacle(Clone)"));
     }
 
     [Fact]
@@ -69,6 +74,13 @@ public class BossTests
         string log = Play.Log(() => Assert.True(Shows("Eye(Clone)", 8)));
         log += Play.Log(() => Play.Until(() => false, 20));
         Assert.Matches("salve [1-4]", log);
+
+        // At 0 HP the beams stop, and the eyes of the one under way go.
+        Assert.True(Play.Until(() => Play.Count("Eye(Clone)") == 0, 6));
+        Assert.True(Shows("Eye(Clone)", 5));
+        Ship.HP = 0;
+        Play.Run("1");
+        Assert.Equal(0, Play.Count("Eye(Clone)"));
     }
 
     [Fact]

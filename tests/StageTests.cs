@@ -28,6 +28,10 @@ public class StageTests
         Assert.Equal(1, Play.Get<MyLevel>().invadersRounds);
         var boss = Play.ToBoss();
         Assert.Equal(0, Play.Get<MyLevel>().invadersRounds);
+        // The turn after the scroll is scripted: no shot until the ship is in its place.
+        Assert.True(Play.Until(() => Play.Get<MyLevel>().alreadyTranslated, 4));
+        Play.Run("Space");
+        Assert.Equal(0, Play.Count("Laser(Clone)"));
         Assert.True(Play.Until(() => Ship.transform.rotation.eulerAngles.z > 270 && Math.Abs(Ship.transform.position.x + 7.5f) <= 0.05f, 8));
         Assert.Equal(7.075f, Camera.main.transform.position.y, 1);
         Assert.True(Play.Until(() => Play.Find("Health").GetComponent<Image>().color.a == 1, 5));
@@ -257,6 +261,12 @@ public class StageTests
         Play.Run("1");
         Assert.True(boss.isDead);
         Assert.Equal(score + 550 + bonus(50) + bonus(500), Score);
+
+        // A dead boss takes no more hits.
+        score = Score;
+        Play.Touch(Ship.laserPrefab, boss.name);
+        Play.Run("1");
+        Assert.Equal(score, Score);
     }
 
     [Theory]
