@@ -116,6 +116,15 @@ public class OursAttack : MonoBehaviour
         Destroy(paw);
     }
 
+    // Hiding the dead boss stops Blink before it destroys its mark and paw, so they go here.
+    void OnDisable()
+    {
+        if (mark != null)
+            Destroy(mark);
+        if (paw != null)
+            Destroy(paw);
+    }
+
     IEnumerator Wait()
     {
         // Initial delay before any attack, stretched the same way when time is slowed.

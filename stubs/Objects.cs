@@ -93,9 +93,12 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            bool wasActive = activeInHierarchy;
             activeSelf = value;
             if (value)
                 Engine.Wake(this);
+            else if (wasActive)
+                Engine.Disable(this);
         }
 
         // Active scene objects only.

@@ -39,6 +39,7 @@ public class BossTests
     {
         ToBoss("2_OrangeBear");
         Assert.True(Play.Until(() => Play.Count("Mark(Clone)") + Play.Count("LateralMark(Clone)") > 0, 15));
+        var mark = Play.Find("Mark(Clone)") ?? Play.Find("LateralMark(Clone)");
         Assert.Contains(Play.Get<Boss>().GetComponent<SpriteRenderer>().sprite.name, new[] { "ours 2_1", "ours 2_4" });
         Assert.True(Shows("Paw(Clone)", 1));
         var paw = Play.Find("Paw(Clone)").GetComponent<Rigidbody2D>();
@@ -48,6 +49,13 @@ public class BossTests
         Play.Run("2");
         Assert.Equal(0.65f, Time.timeScale);
         Assert.Equal(15 * 0.65f, Speed(paw), 3);
+
+        // The bear dies mid-strike: once it is hidden, its mark and paw go too.
+        var bear = Play.Get<Boss>();
+        bear.HP = 1;
+        Play.Touch(Ship.laserPrefab, bear.name);
+        Play.Run("60");
+        Assert.True(mark == null && paw == null);
     }
 
     [Fact]
