@@ -19,7 +19,7 @@ public class Invaders : MonoBehaviour
     /// <summary>
     /// With nothing spawned this reports 1, so the speed curve reads its fully-killed end.
     /// </summary>
-    public float percentKilled => amountSpawned > 0 ? (float)this.amountKilled / (float)this.amountSpawned : 1.0f;
+    public float percentKilled => amountSpawned > 0 ? (float)this.amountKilled / this.amountSpawned : 1.0f;
     public float spacing = 2.0f;
     public float vertical_spacing = 3.0f;
     public float missileAttackRate = 1.0f;
@@ -30,11 +30,10 @@ public class Invaders : MonoBehaviour
 
     private void Awake() {
         _startingPosition = transform.position;
-        GameObject go;
-        go = GameObject.Find("Player");
-        if (go != null) {
+        GameObject player = GameObject.Find("Player");
+        if (player != null) {
             // With no Player in the scene the formation defaults to horizontal.
-            isHorizontal = GameObject.Find("Player").GetComponent<Player>().isHorizontal;    
+            isHorizontal = player.GetComponent<Player>().isHorizontal;    
         } else {
             isHorizontal = true;
         }
@@ -72,11 +71,11 @@ public class Invaders : MonoBehaviour
         transform.position = new Vector3(2, 0, 0);
         for (int col = 0; col < this.columns; col++) 
                 {
-            var width_2 = 2f * (this.rows - 1);
-            var height_2 = this.vertical_spacing * (this.columns - 1);
+            var width = 2f * (this.rows - 1);
+            var height = this.vertical_spacing * (this.columns - 1);
 
-            Vector3 centerOffset_2 = new Vector3(-1 - width_2 / 2, 7f - height_2 / 2, 0);
-            Vector3 rowPosition_2 = new Vector3(centerOffset_2.x, centerOffset_2.y + (col * this.vertical_spacing), 0.0f);
+            Vector3 centerOffset = new Vector3(-1 - width / 2, 7f - height / 2, 0);
+            Vector3 columnPosition = new Vector3(centerOffset.x, centerOffset.y + (col * this.vertical_spacing), 0.0f);
 
                 for (int row = 0; row < this.rows; row++)
                     {
@@ -84,9 +83,9 @@ public class Invaders : MonoBehaviour
                     // Turned to face left, matching the player's sideways orientation.
                     invader.transform.Rotate(0, 0, 270f);
                     invader.killed += InvaderKilled;
-                    Vector3 position_2 = rowPosition_2;
-                    position_2.x += row * 2;
-                    invader.transform.localPosition = position_2;
+                    Vector3 position = columnPosition;
+                    position.x += row * 2;
+                    invader.transform.localPosition = position;
                     }
         }
     }
@@ -101,11 +100,10 @@ public class Invaders : MonoBehaviour
 
     private void Update()
     {
-        GameObject go;
-        go = GameObject.Find("Player");
-        if (go != null) {
+        GameObject player = GameObject.Find("Player");
+        if (player != null) {
             // Orientation is re-read every frame, so it can flip while the formation is moving.
-            isHorizontal = (go).GetComponent<Player>().isHorizontal;
+            isHorizontal = player.GetComponent<Player>().isHorizontal;
         } else {
             isHorizontal = true;
         }
@@ -185,8 +183,8 @@ public class Invaders : MonoBehaviour
                 if (isHorizontal) {
                     Instantiate(this.missilePrefab, invader.position, Quaternion.identity); 
                 } else {
-                    Projectile missle = Instantiate(this.missilePrefab, invader.position, Quaternion.Euler(0, 0, 270f));
-                    missle.direction = Vector3.left;
+                    Projectile missile = Instantiate(this.missilePrefab, invader.position, Quaternion.Euler(0, 0, 270f));
+                    missile.direction = Vector3.left;
                 }
                 
                 break;
