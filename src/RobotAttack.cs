@@ -83,8 +83,8 @@ public class RobotAttack : MonoBehaviour
             int eyePos = Random.Range(-1, 2);
             if (eyePos == 0)
             {
-                Vector3 father = new Vector3(-0.45f, 11.36f, 0);
-                rightEye = Instantiate(eyes[0], father, Quaternion.identity);
+                Vector3 rightEyePosition = new Vector3(-0.45f, 11.36f, 0);
+                rightEye = Instantiate(eyes[0], rightEyePosition, Quaternion.identity);
                 // The two eyes spin in opposite directions, so the beams sweep mirror-wise.
                 rightEye.GetComponent<Rigidbody2D>().angularVelocity = angularVelocity;
                 yield return new WaitForSeconds(5);
@@ -93,19 +93,19 @@ public class RobotAttack : MonoBehaviour
             else
             if (eyePos == 1)
             {
-                Vector3 father = new Vector3(0.45f, 11.36f, 0);
-                rightEye = Instantiate(eyes[1], father, Quaternion.identity);
-                rightEye.GetComponent<Rigidbody2D>().angularVelocity = -angularVelocity;
+                Vector3 leftEyePosition = new Vector3(0.45f, 11.36f, 0);
+                leftEye = Instantiate(eyes[1], leftEyePosition, Quaternion.identity);
+                leftEye.GetComponent<Rigidbody2D>().angularVelocity = -angularVelocity;
                 yield return new WaitForSeconds(5);
-                Destroy(rightEye);
+                Destroy(leftEye);
             }
             else
             {
-                Vector3 father = new Vector3(-0.45f, 11.36f, 0);
-                rightEye = Instantiate(eyes[0], father, Quaternion.identity);
+                Vector3 rightEyePosition = new Vector3(-0.45f, 11.36f, 0);
+                rightEye = Instantiate(eyes[0], rightEyePosition, Quaternion.identity);
                 rightEye.GetComponent<Rigidbody2D>().angularVelocity = angularVelocity;
-                Vector3 mother = new Vector3(0.45f, 11.36f, 0);
-                leftEye = Instantiate(eyes[1], mother, Quaternion.identity);
+                Vector3 leftEyePosition = new Vector3(0.45f, 11.36f, 0);
+                leftEye = Instantiate(eyes[1], leftEyePosition, Quaternion.identity);
                 leftEye.GetComponent<Rigidbody2D>().angularVelocity = -angularVelocity;
                 yield return new WaitForSeconds(2.5f);
                 Destroy(rightEye);
@@ -120,8 +120,8 @@ public class RobotAttack : MonoBehaviour
         {
             // 0–4: 0 spawns invaders, 1–3 are fixed salvos, 4 is a sweeping stream. Each adds its
             // own wait on top of the shared 2 s.
-            int attack1or2 = Random.Range(0, 5);
-            if (attack1or2 == 1)
+            int attack = Random.Range(0, 5);
+            if (attack == 1)
             {
                 Vector3 direction1 = new Vector3(-0.4f, -1f, 0f);
                 Vector3 _position = Vector3.zero;
@@ -147,7 +147,7 @@ public class RobotAttack : MonoBehaviour
                 Debug.Log("salve 1");
                 yield return new WaitForSeconds(2.2f);
             }
-            if (attack1or2 == 2)
+            if (attack == 2)
             {
                 Vector3 direction1 = new Vector3(-0.2f, -1f, 0f);
                 Vector3 _position = Vector3.zero;
@@ -163,7 +163,7 @@ public class RobotAttack : MonoBehaviour
                 Debug.Log("salve 2");
                 yield return new WaitForSeconds(2.2f);
             }
-            if (attack1or2 == 3)
+            if (attack == 3)
             {
                 Vector3 direction1 = new Vector3(0f, -1f, 0f);
                 prefab.direction = direction1.normalized;
@@ -171,27 +171,27 @@ public class RobotAttack : MonoBehaviour
                 _position.y = transform.position.y;
 
 
-                Vector3 LL = _position + new Vector3(8f, 5f, 0f);
-                Vector3 L = _position + new Vector3(4f, 5f, 0f);
+                Vector3 RR = _position + new Vector3(8f, 5f, 0f);
+                Vector3 R = _position + new Vector3(4f, 5f, 0f);
                 Vector3 middle = _position + new Vector3(0f, 5f, 0f);
-                Vector3 R = _position + new Vector3(-4f, 5f, 0f);
-                Vector3 RR = _position + new Vector3(-8f, 5f, 0f);
+                Vector3 L = _position + new Vector3(-4f, 5f, 0f);
+                Vector3 LL = _position + new Vector3(-8f, 5f, 0f);
 
 
 
 
 
                 
-                    Instantiate(prefab, LL, Quaternion.identity);
-                    Instantiate(prefab, L, Quaternion.identity);
-                    Instantiate(prefab, middle, Quaternion.identity);
-                    Instantiate(prefab, R, Quaternion.identity);
                     Instantiate(prefab, RR, Quaternion.identity);
+                    Instantiate(prefab, R, Quaternion.identity);
+                    Instantiate(prefab, middle, Quaternion.identity);
+                    Instantiate(prefab, L, Quaternion.identity);
+                    Instantiate(prefab, LL, Quaternion.identity);
 
                 Debug.Log("salve 3");
                 yield return new WaitForSeconds(2.2f);
             }
-            if (attack1or2 == 4)
+            if (attack == 4)
             {
                 // Nine bolts 0.4 s apart sweep from one side to the other, about 3.6 s in total.
                 // Reversing the list flips the sweep direction.
@@ -210,15 +210,15 @@ public class RobotAttack : MonoBehaviour
 
                     // Spawns one unit toward the side the bolt is aimed at. At el = 0, Sign is 0,
                     // so that bolt starts at the centre.
-                    Vector3 temp = _position + new Vector3(System.Math.Sign(el), 5f, 0f);
+                    Vector3 spawnPosition = _position + new Vector3(System.Math.Sign(el), 5f, 0f);
                     Vector3 laserDirection = new Vector3(el, -1f, 0f);
                     prefab.direction = laserDirection.normalized;
-                    Instantiate(prefab, temp, Quaternion.identity);
+                    Instantiate(prefab, spawnPosition, Quaternion.identity);
 
                     yield return new WaitForSeconds(0.4f);
                 }
             }
-            if (attack1or2 == 0)
+            if (attack == 0)
             {
 
                 GameObject.Find("Invaders").GetComponent<Invaders>().SpawnInvaders();
