@@ -153,7 +153,7 @@ public class MyLevel : MonoBehaviour
             _uiManager.StopChrono();
             _uiManager.UpdateHighScore();
             _boss.transform.DOScale(0, 0.5f);
-            Invoke("destroy", 0.5f);
+            Invoke("HideBoss", 0.5f);
             // GameObject.Find returns only active objects, so this is null once Invaders is
             // disabled.
             if (GameObject.Find("Invaders") != null)
@@ -165,7 +165,7 @@ public class MyLevel : MonoBehaviour
         }
     }
 
-    private void destroy()
+    private void HideBoss()
     {
         _boss.gameObject.SetActive(false);
     }
