@@ -15,7 +15,7 @@ public class UIManager : MonoBehaviour
     private bool isRunning;
     private int minute;
     private int second;
-    private int dicisecond;
+    private int decisecond;
     private int score;
     private int highScore;
     private int menuIndex;
@@ -59,22 +59,22 @@ public class UIManager : MonoBehaviour
                 GameObject.Find("Chrono").transform.DOShakeScale(.2f, .3f, 1, 90, true);
             }
             time += Time.deltaTime;
-            // Example: time 75.34 gives minute 1, second 15, dicisecond 3.
+            // Example: time 75.34 gives minute 1, second 15, decisecond 3.
             minute = (int)time/ 60;
             second = (int)time % 60;
-            dicisecond = ((int)(time * 10) % 10);
+            decisecond = ((int)(time * 10) % 10);
             if (minute > 0)
             {
                 if(minute<10){
                     // The padding widths differ so each format totals 11 or 13 characters; for
                     // example "1:15,3" is padded to 11.
-                    chrono.text = (minute.ToString("0")+":"+second.ToString("00")+","+dicisecond.ToString("0")).PadLeft(11);
+                    chrono.text = (minute.ToString("0")+":"+second.ToString("00")+","+decisecond.ToString("0")).PadLeft(11);
                 }
                 else if (minute>99){
-                    chrono.text = (minute.ToString("00")+":"+second.ToString("00")+","+dicisecond.ToString("0")).PadLeft(8);
+                    chrono.text = (minute.ToString("00")+":"+second.ToString("00")+","+decisecond.ToString("0")).PadLeft(8);
                 }
                 else{
-                    chrono.text = (minute.ToString("00")+":"+second.ToString("00")+","+dicisecond.ToString("0")).PadLeft(9);
+                    chrono.text = (minute.ToString("00")+":"+second.ToString("00")+","+decisecond.ToString("0")).PadLeft(9);
                 }
             }
                 
@@ -82,10 +82,10 @@ public class UIManager : MonoBehaviour
             else
             {
                 if(second < 10){
-                    chrono.text = (second.ToString("0") +","+ dicisecond.ToString("0")).PadLeft(13);
+                    chrono.text = (second.ToString("0") +","+ decisecond.ToString("0")).PadLeft(13);
                 }
                 else{
-                    chrono.text = (second.ToString("00") +","+ dicisecond.ToString("0")).PadLeft(12);
+                    chrono.text = (second.ToString("00") +","+ decisecond.ToString("0")).PadLeft(12);
                 }
             }
         }
