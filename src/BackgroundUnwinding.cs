@@ -71,7 +71,7 @@ public class BackgroundUnwinding : MonoBehaviour
     {
         // The minus sign makes the strip move opposite to the input, so pressing right brings
         // later bosses into view. Speed is 20 units per second at full axis.
-        transform.Translate(- Vector3.right * Input.GetAxis("Horizontal") * 20 * Time.deltaTime);;
+        transform.Translate(- Vector3.right * Input.GetAxis("Horizontal") * 20 * Time.deltaTime);
         
         if (transform.position.x < endPosition)
         {

@@ -13,7 +13,7 @@ public class Boss : MonoBehaviour
         get
         {
             // Fraction of full health: HP 15 of 30 gives 0.5.
-            return (float)HP / (float)HP_max;
+            return (float)HP / HP_max;
         }
     }
     public bool isDead

@@ -312,7 +312,7 @@ public class Player : MonoBehaviour
              
             inverse_time = 2f;
 
-            gameObject.GetComponent<SpriteRenderer>().color = new Color(130, 0, 130); ;
+            gameObject.GetComponent<SpriteRenderer>().color = new Color(130, 0, 130);
             Invoke("ChangeColour", 2f);
         }
 
@@ -333,7 +333,7 @@ public class Player : MonoBehaviour
                 {
                     TakeDamage(1);
 
-                    gameObject.GetComponent<SpriteRenderer>().color = new Color(229, 0, 0); ;
+                    gameObject.GetComponent<SpriteRenderer>().color = new Color(229, 0, 0);
                     Invoke("ChangeColour", 0.15f);
                 }
             }

@@ -55,7 +55,10 @@ public class PowerSpawner : MonoBehaviour
     /// Both offsets are rolled before the wait, and the camera position is read after it, so the
     /// spawn is placed relative to where the camera is at spawn time.
     /// </summary>
-    private IEnumerator Spawner()      {         while (true)         {
+    private IEnumerator Spawner()
+    {
+        while (true)
+        {
             float offsetX = Random.Range(offsetminX, offestmaxX);
             float offsetY = Random.Range(offsetminY, offestmaxY);
 
