@@ -58,20 +58,20 @@ public class BossFinalAttack : MonoBehaviour
 
             if (i == 1)    //forward
             {
-                Vector3 v1 = new Vector3(-1.0f, -0.25f, 0.0f);
-                Vector3 v2 = transform.position;
+                Vector3 direction = new Vector3(-1.0f, -0.25f, 0.0f);
+                Vector3 bossPosition = transform.position;
 
-                Vector3 pos = v2 + new Vector3(1.5f, -1.0f, 0.0f);
-                Vector3 pos2 = v2 + new Vector3(1.5f, 1.0f, 0.0f);
-                Vector3 pos3 = v2 + new Vector3(1.5f, 0.0f, 0.0f);
+                Vector3 pos = bossPosition + new Vector3(1.5f, -1.0f, 0.0f);
+                Vector3 pos2 = bossPosition + new Vector3(1.5f, 1.0f, 0.0f);
+                Vector3 pos3 = bossPosition + new Vector3(1.5f, 0.0f, 0.0f);
 
                 // Direction is written on the prefab asset before Instantiate, so each copy takes
                 // whatever was set just before it; set direction first, then spawn.
-                prefab.direction = v1.normalized;
+                prefab.direction = direction.normalized;
                 Instantiate(prefab, pos, Quaternion.Euler(0, 0, 330f));
 
-                v1 = new Vector3(-1.0f, 0.25f, 0.0f);
-                prefab.direction = v1.normalized;
+                direction = new Vector3(-1.0f, 0.25f, 0.0f);
+                prefab.direction = direction.normalized;
                 Instantiate(prefab, pos2, Quaternion.Euler(0, 0, 290f));
 
                 // Vector3.left is already unit length, so no normalize is needed here.
@@ -82,30 +82,30 @@ public class BossFinalAttack : MonoBehaviour
             }
             if (i == 2)
             {
-                Vector3 v1 = new Vector3(-1.0f, -0.1f, 0.0f);
-                Vector3 v2 = transform.position;
+                Vector3 direction = new Vector3(-1.0f, -0.1f, 0.0f);
+                Vector3 bossPosition = transform.position;
 
-                Vector3 pos = v2 + new Vector3(1.0f, -1.0f, 0.0f);
-                Vector3 pos2 = v2 + new Vector3(1.0f, 1.0f, 0.0f);
+                Vector3 pos = bossPosition + new Vector3(1.0f, -1.0f, 0.0f);
+                Vector3 pos2 = bossPosition + new Vector3(1.0f, 1.0f, 0.0f);
 
-                prefab.direction = v1.normalized;
+                prefab.direction = direction.normalized;
                 Instantiate(prefab, pos, Quaternion.Euler(0, 0, 330f));
 
-                v1 = new Vector3(-1.0f, 0.1f, 0.0f);
-                prefab.direction = v1.normalized;
+                direction = new Vector3(-1.0f, 0.1f, 0.0f);
+                prefab.direction = direction.normalized;
                 Instantiate(prefab, pos2, Quaternion.Euler(0, 0, 290f));
 
                 yield return new WaitForSeconds(2.2f);
             }
             if (i == 3)    //targeted
             {
-                Vector3 v1 = Vector3.left;
-                prefab.direction = v1.normalized;
-                Vector3 v2 = transform.position;
+                Vector3 direction = Vector3.left;
+                prefab.direction = direction.normalized;
+                Vector3 bossPosition = transform.position;
 
-                Vector3 pos = v2 + new Vector3(2.0f, 4.0f, 0.0f);
-                Vector3 pos2 = v2 + new Vector3(2.0f, -4.0f, 0.0f);
-                Vector3 pos3 = v2 + new Vector3(2.0f, 0.0f, 0.0f);
+                Vector3 pos = bossPosition + new Vector3(2.0f, 4.0f, 0.0f);
+                Vector3 pos2 = bossPosition + new Vector3(2.0f, -4.0f, 0.0f);
+                Vector3 pos3 = bossPosition + new Vector3(2.0f, 0.0f, 0.0f);
 
 
                 Instantiate(prefab, pos, Quaternion.Euler(0, 0, 310));
@@ -133,8 +133,8 @@ public class BossFinalAttack : MonoBehaviour
                     // level for 0.
                     Vector3 pos = transform.position + new Vector3(1.0f, System.Math.Sign(e), 0.0f);
 
-                    Vector3 v1 = new Vector3(-1.0f, e, 0.0f);
-                    prefab.direction = v1.normalized;
+                    Vector3 direction = new Vector3(-1.0f, e, 0.0f);
+                    prefab.direction = direction.normalized;
                     // Tilt follows the spread, e.g. e = 0.25 gives 310 - 25 = 285 degrees.
                     Instantiate(prefab, pos, Quaternion.Euler(0, 0, 310 - (e * 100)));
 
