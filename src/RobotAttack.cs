@@ -78,8 +78,8 @@ public class RobotAttack : MonoBehaviour
         yield return new WaitForSeconds(6);
         while (true)
         {
-            // Roll of -1, 0 or 1: left eye, right eye, or both at once. Both eyes together last
-            // 2.5 s instead of 5.
+            // Roll of -1, 0 or 1: both eyes at once, the right eye, or the left. Both eyes together
+            // last 2.5 s instead of 5.
             int eyePos = Random.Range(-1, 2);
             if (eyePos == 0)
             {
